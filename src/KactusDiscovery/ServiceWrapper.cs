@@ -8,14 +8,13 @@ namespace KactusDiscovery
     {
         private T channel;
 
-        // valueA: ruta del repositorio de configuración; valueB: nombre del servicio en él
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStRepositorio, string pStServicio)
         {
-            XPathNavigator servicio = new XPathDocument(valueA).CreateNavigator().SelectSingleNode("/KactusDiscovery/Servicio[@Nombre='" + valueB + "']");
+            XPathNavigator servicio = new XPathDocument(pStRepositorio).CreateNavigator().SelectSingleNode("/KactusDiscovery/Servicio[@Nombre='" + pStServicio + "']");
 
             if (servicio == null)
             {
-                throw new ArgumentException("El servicio " + valueB + " no está en el repositorio " + valueA);
+                throw new ArgumentException("El servicio " + pStServicio + " no está en el repositorio " + pStRepositorio);
             }
 
             string direccion = servicio.GetAttribute("Direccion", "");

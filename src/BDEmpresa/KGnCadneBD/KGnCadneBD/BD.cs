@@ -24,8 +24,8 @@ namespace KGnCadneBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_Repositorio;
+        private string g_Servicio;
 
         #region  Interface IAppServer
 
@@ -664,19 +664,19 @@ namespace KGnCadneBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Repositorio, g_Servicio);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB){
+        public void Set_Appserver(string pStRepositorio, string pStServicio){
             //Para la s versiones que trae el parámetro
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_Repositorio = pStRepositorio;
+            g_Servicio = pStServicio;
             //Busca configuración en el repositorio de configuración del API KactusDiscovery
-            com = new ServiceWrapper<KGnCadneBD.ServiceReference.IKGnCadneWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<KGnCadneBD.ServiceReference.IKGnCadneWCF>(pStRepositorio, pStServicio).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)

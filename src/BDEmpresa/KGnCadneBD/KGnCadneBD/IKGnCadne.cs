@@ -7,7 +7,7 @@ namespace KGnCadneBD
     [ComVisible(true)]
     public interface IKGnCadne
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStRepositorio, string pStServicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();
