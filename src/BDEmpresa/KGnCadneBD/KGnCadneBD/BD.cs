@@ -310,9 +310,8 @@ namespace KGnCadneBD
             {
                 g_data_in = p_data_in;
 
-                object[] dataIn = (object[])p_data_in;
                 object[] dataOut;
-                int varReturn = com.ProgramLogin(dataIn, out dataOut, out p_txtError);
+                int varReturn = com.ProgramLogin((object[])p_data_in, out dataOut, out p_txtError);
                 p_data_out = dataOut;
                 return varReturn;
             }
@@ -384,8 +383,7 @@ namespace KGnCadneBD
         {
             try
             {
-                DateTime dtRetorno = com.BuscarFechaServidor();
-                return dtRetorno;
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -443,11 +441,9 @@ namespace KGnCadneBD
 
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pArrPrograma;
                 object[] dataOut;
 
-                com.BuscarPathProgramaArreglo(dataIn, pStParams, pStTipUsua, pStCodUsua, out dataOut);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out dataOut);
                 pDataOUT = dataOut;
             }
             catch (FaultException ex)
@@ -476,10 +472,7 @@ namespace KGnCadneBD
         {
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
-                int iReturn = com.GenerarRMT(dataIn);
-                return iReturn;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -505,9 +498,7 @@ namespace KGnCadneBD
         {
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
-                com.AsignaEmpresa(dataIn);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -533,10 +524,8 @@ namespace KGnCadneBD
         {
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.EjecutarSQL(dataIn, out dataOut, out pStError);
+                int iReturn = com.EjecutarSQL((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
@@ -547,20 +536,16 @@ namespace KGnCadneBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.EjecutarSQL(dataIn, out dataOut, out pStError);
+                int iReturn = com.EjecutarSQL((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.EjecutarSQL(dataIn, out dataOut, out pStError);
+                int iReturn = com.EjecutarSQL((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
@@ -575,10 +560,8 @@ namespace KGnCadneBD
         {
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Procesar(dataIn, out dataOut, out pStError);
+                int iReturn = com.Procesar((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
@@ -589,20 +572,16 @@ namespace KGnCadneBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Procesar(dataIn, out dataOut, out pStError);
+                int iReturn = com.Procesar((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Procesar(dataIn, out dataOut, out pStError);
+                int iReturn = com.Procesar((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
@@ -618,10 +597,8 @@ namespace KGnCadneBD
         {
             try
             {
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Progreso(dataIn, out dataOut, out pStError);
+                int iReturn = com.Progreso((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
@@ -632,20 +609,16 @@ namespace KGnCadneBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Progreso(dataIn, out dataOut, out pStError);
+                int iReturn = com.Progreso((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] dataIn;
-                dataIn = (object[])pDataIN;
                 object[] dataOut;
-                int iReturn = com.Progreso(dataIn, out dataOut, out pStError);
+                int iReturn = com.Progreso((object[])pDataIN, out dataOut, out pStError);
                 pDataOUT = dataOut;
                 return iReturn;
             }
